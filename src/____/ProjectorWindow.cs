@@ -250,9 +250,9 @@ namespace 窗体效果 {
 
         // 获取已入库的投影机型号
         private string getFormatedProjectorArgs(string str) {
-            string[] tmp = str.Split(' ');
-            // Returns the second space-separated part, so "Foo X1" gives "X1". An entry with no
-            // space throws IndexOutOfRangeException.
+            // Splitting into at most two parts keeps spaces inside the model: "Foo X 100" gives
+            // "X 100". An entry with no space throws IndexOutOfRangeException.
+            string[] tmp = str.Split(new char[] { ' ' }, 2);
             return tmp[1];
         }
 

@@ -1,7 +1,9 @@
 /*
- * Runs Resolution as the windows use it: the main window's resolution list and the names the
- * projector catalogue stores resolutions under in the XML.
+ * Runs Resolution as the windows use it: the main window's resolution list, the projector
+ * catalogue's resolution check boxes and the names it stores them under in the XML.
  */
+using System.Linq;
+using System.Xml.Linq;
 using Xunit;
 
 namespace 窗体效果 {
@@ -39,5 +41,17 @@ namespace 窗体效果 {
 			Assert.Equal("", reso.getFormatedResolutionArgs(label));
 		}
 
+		[Fact]
+		public void ProjectorCheckBoxesCarryTheirRowsLabel() {
+			XNamespace ns = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
+			string[] contents = XDocument.Load("ProjectorWindow.xaml").Descendants(ns + "CheckBox")
+				.Select(box => (string) box.Attribute("Content")).ToArray();
+			Assert.Equal(reso.getAllFromatedResolutions(), contents);
+			// Adding stores each checked box under its name and size; the main window rebuilds
+			// the same label from them.
+			foreach(string content in contents) {
+				Assert.Equal(content, reso.formatResolution(reso.getFormatedResolutionName(content), reso.getFormatedResolutionArgs(content)));
+			}
+		}
 	}
 }

@@ -893,7 +893,7 @@ namespace 窗体效果
                     if (!CheckTextBox(radiusText, "请正确输入弧幕半径！", "投影幕参数错误")) return;
                     sChordLength = Double.Parse(chordLengthText.Text);
                     r = Double.Parse(radiusText.Text);
-                    scale = scaleTemp2 / sWidth;
+                    scale = scaleTemp2 / sChordLength;
                     // Angle = 2·asin(c / 2r) in degrees: an 8 m chord on a 5 m radius gives 2 ×
                     // 53.13 = 106.26°, and the arc length is π·5·106.26/180 = 9.273 m. A chord
                     // longer than the diameter makes Asin return NaN.
@@ -1123,10 +1123,9 @@ namespace 窗体效果
                         //f
                         if (fBtn.IsChecked == true)
                         {
-                            // This fixed-lens test reads throwRatioMax and throwRatioMin rather
-                            // than the focal range, and the fixed formula applies the 1.1 factor
-                            // to the focal length inside it.
-                            if (throwRatioMax <= throwRatioMin)
+                            // fMax <= fMin marks a fixed lens, as in the flat branch; the fixed
+                            // formula applies the 1.1 factor to the focal length inside it.
+                            if (fMax <= fMin)
                             {
                                 pToScreenLengthMin = (fMin * 1.1 * singleScreenSize / pCCDSize) / 1000 + projectorTopHeight / 2;
                                 pToScreenLengthMax = pToScreenLengthMin;
@@ -1142,11 +1141,11 @@ namespace 窗体效果
                     //由于是直上直下安装所以要判断min和max，免得倒过来
                     if (pToScreenLengthMax <= pToScreenLengthMin)
                     {
-                        // For a fixed lens every label shows 1.1 × the distance plus half the body
-                        // length, e.g. 6.2865 m shows as 7165 毫米 with a 0.5 m body.
-                        dMinLabel.Text = (int)((pToScreenLengthMin * 1.1 + projectorTopHeight / 2) * 1000) + "毫米";
-                        dMaxLabel.Text = (int)((pToScreenLengthMax * 1.1 + projectorTopHeight / 2) * 1000) + "毫米";
-                        dBestLabel.Text = (int)((pToScreenLengthBest * 1.1 + projectorTopHeight / 2) * 1000) + "毫米";
+                        // A fixed lens's distance already holds the 1.1 factor and half the body
+                        // length, so it is shown as computed, as in the flat branch.
+                        dMinLabel.Text = (int)(pToScreenLengthMin * 1000) + "毫米";
+                        dMaxLabel.Text = (int)(pToScreenLengthMax * 1000) + "毫米";
+                        dBestLabel.Text = (int)(pToScreenLengthBest * 1000) + "毫米";
                     }
                     else
                     {

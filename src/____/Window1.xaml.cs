@@ -989,11 +989,12 @@ namespace 窗体效果
                         }
                     }
                     // The second pass repeats the search with the tolerance loosened from 1/10000
-                    // to 1/100 as the multiplier a falls, stops at the first match, and overwrites
+                    // to 1/10 as the multiplier a falls in steps of 10, which always reaches the
+                    // nearest tenth of a degree; it stops at the first match, and overwrites
                     // the first pass's result when it finds one; if neither pass matches, sAngle
                     // and r keep their values from the previous run.
                     Boolean bI = false;         
-                    for (int a = 10000; a > 0; a=a-100)
+                    for (int a = 10000; a > 0; a=a-10)
                     {
 
                         if (bI)break;
@@ -1984,11 +1985,11 @@ namespace 窗体效果
                     else if (arcRadioBtn.IsChecked == true)
                     {
                         xmlPrjElt.SetAttribute("幕类型", "弧幕");
-                        // Curved projects store chord, angle and radius from the fields set by the
-                        // last drawing run, not from the boxes.
-                        xmlPrjElt.SetAttribute("弦长", sChordLength.ToString());
-                        xmlPrjElt.SetAttribute("弧角度", sAngle.ToString());
-                        xmlPrjElt.SetAttribute("半径", r.ToString());
+                        // Curved projects store chord, angle and radius from their boxes, which
+                        // the checks above test and loading fills.
+                        xmlPrjElt.SetAttribute("弦长", chordLengthText.Text);
+                        xmlPrjElt.SetAttribute("弧角度", arcAngleText.Text);
+                        xmlPrjElt.SetAttribute("半径", radiusText.Text);
                     }
                     xmlPrjElt.SetAttribute("幕宽", screenWidthText.Text);
                     xmlPrjElt.SetAttribute("幕高", screenHeightText.Text);

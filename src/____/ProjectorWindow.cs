@@ -421,7 +421,9 @@ namespace 窗体效果 {
                 // caret is removed and the caret is sent to the end. Text ending in Latin letters
                 // is left as it was, and anything else empties the box.
                 if (Regex.IsMatch(tmpString, "[\u4e00-\u9fa5，。？：；‘’！“”—……、【】《》（）！￥×÷²]+$")) {
-                    ((TextBox)e.Source).Text = ((TextBox)e.Source).Text.Remove(((TextBox)e.Source).SelectionStart - 1, 1);
+                    if (((TextBox)e.Source).SelectionStart > 0) {
+                        ((TextBox)e.Source).Text = ((TextBox)e.Source).Text.Remove(((TextBox)e.Source).SelectionStart - 1, 1);
+                    }
                     ((TextBox)e.Source).SelectionStart = ((TextBox)e.Source).Text.Length;
                 }
                 else if (!Regex.IsMatch(tmpString, "[A-Za-z]+$")) {
@@ -449,7 +451,9 @@ namespace 窗体效果 {
                 if (Regex.IsMatch(tmpString, "[，。？：；‘’！“”—……、【】《》（）！￥×÷²]$")) {
                     MessageBox.Show("不能输入特殊符号或数字，请输入中文或者英文。", "输入错误");
                     e.Handled = true;
-                    ((TextBox)e.Source).Text = ((TextBox)e.Source).Text.Remove(((TextBox)e.Source).SelectionStart - 1, 1);
+                    if (((TextBox)e.Source).SelectionStart > 0) {
+                        ((TextBox)e.Source).Text = ((TextBox)e.Source).Text.Remove(((TextBox)e.Source).SelectionStart - 1, 1);
+                    }
                     ((TextBox)e.Source).SelectionStart = ((TextBox)e.Source).Text.Length;
                 }
                 else {

@@ -2295,7 +2295,10 @@ namespace 窗体效果
                 // refused.
                 if (Regex.IsMatch(sourceText, @"[\u4e00-\u9fa5，。？：；‘’！“”—……、【】《》（）！￥×÷²]+$"))
                 {
-                    ((TextBox)e.Source).Text = ((TextBox)e.Source).Text.Remove(((TextBox)e.Source).SelectionStart - 1, 1);
+                    if (((TextBox)e.Source).SelectionStart > 0)
+                    {
+                        ((TextBox)e.Source).Text = ((TextBox)e.Source).Text.Remove(((TextBox)e.Source).SelectionStart - 1, 1);
+                    }
                     ((TextBox)e.Source).SelectionStart = ((TextBox)e.Source).Text.Length;//将光标调到后一格
                 }
                 else if (Regex.IsMatch(sourceText, @"[A-Za-z]+$"))

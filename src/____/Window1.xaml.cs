@@ -849,7 +849,7 @@ namespace 窗体效果
                     }
 
                     //比较空位的宽松程度，是重合、紧密、正常还是宽松
-                    if (pNum <= 1)
+                    if ((int)pNum <= 1)
                     {
                         // Spacing compares the distance between the first two projectors with
                         // multiples of a square body's diagonal (√2 × projectorTopWidth), in
@@ -1062,7 +1062,7 @@ namespace 窗体效果
 
                     //填充5个不同颜色
                     scb = new SolidColorBrush[(int)pNum];
-                    for (int i = 0; i < pNum; i++)
+                    for (int i = 0; i < (int)pNum; i++)
                     {
                         scb[i] = new SolidColorBrush();
                         if (i / 5 % 2 < 1)
@@ -1247,7 +1247,7 @@ namespace 窗体效果
                     cadYpi = new Double[(int)pNum];
 
                     //画DLP到线
-                    for (int i = 0; i < pNum; i++)
+                    for (int i = 0; i < (int)pNum; i++)
                     {
                         //计算弧度
                         Double angle = ((pScreenWidth - intersectSize) / pScreenWidth * pSingleWidth / sWidth * sAngle * i);
@@ -1405,7 +1405,7 @@ namespace 窗体效果
                     DrawingArc(new Point(startX + sChordLength * scale, startY), new Point(startX, startY), new Size(r * scale, r * scale), 0);
 
                     //比较空位的宽松程度，是重合、紧密、正常还是宽松
-                    if (pNum <= 1)
+                    if ((int)pNum <= 1)
                     {
                         // Same spacing rule as the flat branch, but px and py here are the
                         // projector points themselves, not the body middles.

@@ -521,6 +521,15 @@ namespace 窗体效果
             // handlers and are not read from these boxes here.
             if (!CheckComboBox(resolutionComboBox, "请选择分辨率！", "投影机参数错误")) return;
             if (!CheckComboBox(lensTypeComboBox, "请选择镜头！", "镜头参数错误")) return;
+            // The draw button puts the scale back in the middle (-100..100 gives 0, so scaleTemp2
+            // is 400 again) before any branch works out its scale; the raised flag keeps the ratio
+            // handler from starting another drawing inside this one.
+            if (sender.Equals(startDrawing))
+            {
+                isdSliderValueChanged = true;
+                ratioSlider.Value = (ratioSlider.Minimum + ratioSlider.Maximum) / 2;
+                isdSliderValueChanged = false;
+            }
 
             //若为平幕
             if (flatRadioBtn.IsChecked == true)
@@ -675,19 +684,15 @@ namespace 窗体效果
                         dBestLabel.Text = (int)((pToScreenLengthBest) * 1000) + "毫米";
                     }
 
-                    // Only a click on the draw button resets to the best distance and the middle
-                    // scale; calls from the sliders or the install-info box keep the slider's
-                    // current distance.
+                    // Only a click on the draw button resets to the best distance; calls from the
+                    // sliders or the install-info box keep the slider's current distance.
+                    // Raised while dSlider's value and range are set, so that the distance
+                    // handler returns instead of starting another drawing.
+                    isdSliderValueChanged = true;
                     if (sender.Equals(startDrawing))
                     {
                         pToScreenLength = pToScreenLengthBest;
-                        // Raised before dSlider.Value is set so that the distance handler clears
-                        // it and returns instead of starting another drawing.
-                        isdSliderValueChanged = true;
                         dSlider.Value = pToScreenLengthBest;
-                        // The middle of -100..100 is 0, which brings scaleTemp2 back to 400 when
-                        // the ratio slider handler runs.
-                        ratioSlider.Value = (ratioSlider.Minimum + ratioSlider.Maximum) / 2;
                     }
                     else
                     {
@@ -708,6 +713,7 @@ namespace 窗体效果
                         dSlider.Maximum = pToScreenLengthMax ;     
                         dSlider.Minimum = pToScreenLengthMin + projectorTopHeight / 2;
                     }
+                    isdSliderValueChanged = false;
 
                     //计算画面每平方米的亮度
                     screenBrightnessPerSquareMeters = (int)(pLight / (singleScreenWidth * singleScreenHeight));
@@ -1155,13 +1161,13 @@ namespace 窗体效果
                         dBestLabel.Text = (int)((pToScreenLengthBest) * 1000) + "毫米";
                     }
 
-                    // Same reset rule as the flat branch: only the draw button restores the best
-                    // distance and the middle scale.
+                    // Same reset rule and flag as the flat branch: only the draw button restores
+                    // the best distance.
+                    isdSliderValueChanged = true;
                     if (sender.Equals(startDrawing))
                     {
                         pToScreenLength = pToScreenLengthBest;
                         dSlider.Value = pToScreenLengthBest;
-                        ratioSlider.Value = (ratioSlider.Minimum + ratioSlider.Maximum) / 2;
                     }
                     else
                     {
@@ -1180,6 +1186,7 @@ namespace 窗体效果
                         dSlider.Maximum = pToScreenLengthMax ;
                         dSlider.Minimum = pToScreenLengthMin +projectorTopHeight/2;
                     }
+                    isdSliderValueChanged = false;
 
                     //计算画面每平方米的亮度
                     screenBrightnessPerSquareMeters = (int)(pLight / (singleScreenWidth * singleScreenHeight));
@@ -2133,6 +2140,11 @@ namespace 窗体效果
             // Slider −100..100 gives 200..600 pixels; a value of 50 gives 500, so a 10 m screen
             // draws at 50 px/m.
             scaleTemp2 = scaleTemp + 2 * num;
+            // While the draw button resets the slider, that drawing goes on at the new scale.
+            if (isdSliderValueChanged)
+            {
+                return;
+            }
             OnStartDrawingButtonClick(sender, new RoutedEventArgs());
 
             // Millimetres per pixel: 1000 / 50 = 20.
@@ -2145,11 +2157,10 @@ namespace 窗体效果
 
             
 
-            // The flag skips exactly one change, the one the draw button makes when it moves the
-            // slider to the best distance.
+            // The flag is raised while a drawing sets the slider's value and range itself; those
+            // changes start no other drawing.
             if (isdSliderValueChanged)
             {
-                isdSliderValueChanged = false;
                 return;
             }
 

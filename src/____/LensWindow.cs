@@ -180,6 +180,12 @@ namespace 窗体效果
                                     break;
                                 }
                             }
+                            // A listed lens that this section does not hold is looked for in the
+                            // next 镜头 section.
+                            if (lens == null)
+                            {
+                                continue;
+                            }
                         }
                         else
                         {
@@ -215,7 +221,8 @@ namespace 窗体效果
                         // For an overwritten element already in the section, AppendChild moves it
                         // to the end of the section, while its list entry keeps its place.
                         items.AppendChild(lens);
-                        // Only the first 镜头 section is updated.
+                        // Only the first 镜头 section (when overwriting, the first that holds the
+                        // lens) is updated.
                         break;
                     }
                 }

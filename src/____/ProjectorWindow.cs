@@ -187,6 +187,11 @@ namespace 窗体效果 {
                                     break;
                                 }
                             }
+                            // A listed projector that this container does not hold is looked for
+                            // in the next 投影机 container.
+                            if (newProjector == null) {
+                                continue;
+                            }
                         }
                         else {
                             // The brand text itself becomes the element name, so it has to be a
@@ -229,8 +234,8 @@ namespace 窗体效果 {
                         // For a new element this inserts it. For a reused one, appending a node
                         // that is already in the tree moves it to the end of the 投影机 container.
                         el.AppendChild(newProjector);
-                        // Stops after the first 投影机 container, so only that one is ever written
-                        // to.
+                        // Stops after the first 投影机 container (when overwriting, the first that
+                        // holds the projector), so only that one is ever written to.
                         break;
                     }
                 }

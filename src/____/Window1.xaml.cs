@@ -1970,6 +1970,12 @@ namespace 窗体效果
                                 break;
                             }
                         }
+                        // A listed scheme that this section does not hold is looked for in the
+                        // next 方案 section.
+                        if (xmlPrjElt == null)
+                        {
+                            continue;
+                        }
                     }
                     else
                     {

@@ -20,7 +20,7 @@ namespace 窗体效果
     /// <summary>
     /// LensWindow.xaml 的交互逻辑
     /// </summary>
-    public partial class LensWindow : HeaderedWindow
+    public partial class LensWindow : Window
     {
         //xml文档类声明为类的公共变量
         private System.Xml.XmlDocument xmlDoc;

@@ -20,7 +20,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Media;
 
 namespace 窗体效果 {
-    public partial class ProjectorWindow : HeaderedWindow {
+    public partial class ProjectorWindow : Window {
         // 是否选择了分辨率
         private bool isResolutionSelected = false;
         // 是否选择投影机

@@ -19,7 +19,7 @@ namespace 窗体效果
     /// </summary>
     /// 
 
-    public partial class Window1 : HeaderedWindow
+    public partial class Window1 : Window
     {
 
         //定义初始参数-----------

@@ -300,8 +300,7 @@ namespace 窗体效果
         {
             // The brand is the text before the first space: "ABC X 100" gives "ABC".
             string[] mStringArray = str.Split(' ');
-            string formatedString = mStringArray[0];
-            return formatedString;
+            return mStringArray[0];
         }
 
         /// <summary>
@@ -314,8 +313,7 @@ namespace 窗体效果
             // Splitting into at most two parts keeps spaces inside the model: "ABC X 100" gives "X
             // 100"; entries built by this window always contain the separating space.
             string[] mStringArray = str.Split(new char[] { ' ' }, 2);
-            string formatedString = mStringArray[1];
-            return formatedString;
+            return mStringArray[1];
         }
 
         /// <summary>

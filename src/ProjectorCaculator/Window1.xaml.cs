@@ -606,7 +606,7 @@ namespace 窗体效果
                     }
                     //计算投影机投影尺寸 
 
-                    actualThrowSize = (Math.Sqrt(Math.Pow(pSingleWidth, 2) + Math.Pow(sHeight, 2)) * 1000) / (double)25.4;
+                    actualThrowSize = (Math.Sqrt(Math.Pow(pSingleWidth, 2) + Math.Pow(sHeight, 2)) * 1000) / 25.4;
 
                     // actualThrowSize is the diagonal in inches of one width share by the full
                     // screen height (metres × 1000 / 25.4): 3.6585 m by 2 m is 4169.5 mm, 164.15
@@ -798,10 +798,6 @@ namespace 窗体效果
                         //计算画红色Projector到端点的线长度和偏移弧度
                         Double cpx = px[i];
                         Double cpy = py[i];
-                        Double csx = sx[i];
-                        Double csy = sy[i];
-                        Double cex = ex[i];
-                        Double cey = ey[i];
 
                         //计算画红色投影机上部边界线点
 
@@ -831,11 +827,11 @@ namespace 窗体效果
                         }
                         else
                         {
-                            DrawingLine(new Point(cpx, cpy), new Point(csx, csy),new Point(cadXp[i],cadYp[i]),new Point(cadStartX[i],0), scb[i], false);
-                            DrawingLine(new Point(cpx, cpy), new Point(cex, cey), new Point(cadXp[i], cadYp[i]), new Point(cadEndX[i], 0), scb[i], false);
+                            DrawingLine(new Point(cpx, cpy), new Point(sx[i], sy[i]),new Point(cadXp[i],cadYp[i]),new Point(cadStartX[i],0), scb[i], false);
+                            DrawingLine(new Point(cpx, cpy), new Point(ex[i], ey[i]), new Point(cadXp[i], cadYp[i]), new Point(cadEndX[i], 0), scb[i], false);
                         }
                         //标记投影机
-                        MarkProjector(new Point((Math.Abs((cex + csx) / 2)), startY), new Point(cpx, cpy), new Point((Math.Abs((cadEndX[i] + cadStartX[i]) / 2)), 0), new Point(cadXp[i], cadYp[i]));
+                        MarkProjector(new Point((Math.Abs((ex[i] + sx[i]) / 2)), startY), new Point(cpx, cpy), new Point((Math.Abs((cadEndX[i] + cadStartX[i]) / 2)), 0), new Point(cadXp[i], cadYp[i]));
                         //标记高度
                         if (i == (int)pNum / 2)
                         {
@@ -844,11 +840,7 @@ namespace 窗体效果
                             // only in the normal view.
                             if (showInstallInfoCheckBox.IsChecked == false)
                             {
-                                Double tempPosX = (Double)(sx[i] + ex[i]) / 2;
-                                Double tempPosY = (Double)startY;
-                                Double tempCadPolX = (Double)(cadStartX[i] + cadEndX[i]) / 2;
-                                Double tempCadPosY = (Double)0;
-                                MarkDrawingLine(new Point(tempPosX, tempPosY), new Point(cpx, cpy), new Point(tempCadPolX, tempCadPosY), new Point(cadXp[i], cadYp[i]), Brushes.Green);
+                                MarkDrawingLine(new Point((sx[i] + ex[i]) / 2, startY), new Point(cpx, cpy), new Point((cadStartX[i] + cadEndX[i]) / 2, 0), new Point(cadXp[i], cadYp[i]), Brushes.Green);
                             }
                         }
 
@@ -984,8 +976,8 @@ namespace 窗体效果
                         // 360·s/(π·c); for s = 9.273 and c = 8 that target is about 132.8, near θ
                         // = 106.3°. Each step tests θ = i/10 and accepts it only when both sides,
                         // times accuracy, differ by at most 1, i.e. within 0.001.
-                        if ((Double)((Double)i / 10 / Math.Sin(Math.PI * (Double)i / 20 / 180)) * accuracy >= ((sWidth * 360 / sChordLength / Math.PI) * accuracy - 1)
-            && (Double)((Double)i / 10 / Math.Sin(Math.PI * (Double)i / 20 / 180)) * accuracy <= ((sWidth * 360 / sChordLength / Math.PI) * accuracy + 1))
+                        if ((Double)i / 10 / Math.Sin(Math.PI * i / 20 / 180) * accuracy >= ((sWidth * 360 / sChordLength / Math.PI) * accuracy - 1)
+            && (Double)i / 10 / Math.Sin(Math.PI * i / 20 / 180) * accuracy <= ((sWidth * 360 / sChordLength / Math.PI) * accuracy + 1))
                         {
                             sAngle = (Double)(i) / 10;
                             r = sChordLength / Math.Sin(sAngle / 2 / 180 * Math.PI) / 2;
@@ -1006,8 +998,8 @@ namespace 窗体效果
                         if (bI)break;
                         for (int i = 1; i <= 1800; i++)
                         {
-                            if ((Double)((Double)i / 10 / Math.Sin(Math.PI * (Double)i / 20 / 180)) * (double)a >= ((sWidth * 360 / sChordLength / Math.PI) * (double)a - 1)
-                && (Double)((Double)i / 10 / Math.Sin(Math.PI * (Double)i / 20 / 180)) * (double)a <= ((sWidth * 360 / sChordLength / Math.PI) * (double)a + 1))
+                            if ((Double)i / 10 / Math.Sin(Math.PI * i / 20 / 180) * a >= ((sWidth * 360 / sChordLength / Math.PI) * a - 1)
+                && (Double)i / 10 / Math.Sin(Math.PI * i / 20 / 180) * a <= ((sWidth * 360 / sChordLength / Math.PI) * a + 1))
                             {
                                 sAngle = (Double)(i) / 10;
                                 r = sChordLength / Math.Sin(sAngle / 2 / 180 * Math.PI) / 2;
@@ -1099,7 +1091,7 @@ namespace 窗体效果
                     }
 
                     //计算投影机投影尺寸 
-                    actualThrowSize = (Math.Sqrt(Math.Pow(pSingleWidth, 2) + Math.Pow(sHeight, 2)) * 1000) / (double)25.4;
+                    actualThrowSize = (Math.Sqrt(Math.Pow(pSingleWidth, 2) + Math.Pow(sHeight, 2)) * 1000) / 25.4;
                     // The reported combined size uses the arc share, not the chord, together with
                     // the full screen height.
                     actualThrowSizeLabel.Text = NumberTruncate(actualThrowSize,1) + "英寸";

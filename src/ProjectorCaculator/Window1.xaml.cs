@@ -772,16 +772,16 @@ namespace 窗体效果
                     {
                         // Left end of projector i's part in metres: each image starts
                         // (pScreenWidth − intersectSize) / pScreenWidth of a share after the
-                        // previous one, e.g. 1664/1920 × 3.6585 = 3.1707 m for i = 1; asy is that
-                        // start plus a full share.
-                        Double asx = ((pScreenWidth - intersectSize) / pScreenWidth * pSingleWidth * i);
-                        Double asy = pSingleWidth + asx;
+                        // previous one, e.g. 1664/1920 × 3.6585 = 3.1707 m for i = 1; partEnd is
+                        // that start plus a full share.
+                        Double partStart = ((pScreenWidth - intersectSize) / pScreenWidth * pSingleWidth * i);
+                        Double partEnd = pSingleWidth + partStart;
 
-                        sx[i] = startX + asx * scale;
-                        ex[i] = startX + asy * scale;
+                        sx[i] = startX + partStart * scale;
+                        ex[i] = startX + partEnd * scale;
 
-                        cadStartX[i] = asx;
-                        cadEndX[i] = asy;
+                        cadStartX[i] = partStart;
+                        cadEndX[i] = partEnd;
 
                         // The projector sits straight below the middle of its part,
                         // pToScreenLength below the screen line.
@@ -991,11 +991,11 @@ namespace 窗体效果
                     // nearest tenth of a degree; it stops at the first match, and overwrites
                     // the first pass's result when it finds one; if neither pass matches, sAngle
                     // and r keep their values from the previous run.
-                    Boolean bI = false;         
+                    Boolean found = false;         
                     for (int a = 10000; a > 0; a=a-10)
                     {
 
-                        if (bI)break;
+                        if (found)break;
                         for (int i = 1; i <= 1800; i++)
                         {
                             if ((Double)i / 10 / Math.Sin(Math.PI * i / 20 / 180) * a >= ((sWidth * 360 / sChordLength / Math.PI) * a - 1)
@@ -1005,7 +1005,7 @@ namespace 窗体效果
                                 r = sChordLength / Math.Sin(sAngle / 2 / 180 * Math.PI) / 2;
                                 arcAngleText.Text = ((int)(sAngle * 10000) / 10000.0).ToString();
                                 radiusText.Text = ((int)(r * 10000) / 10000.0).ToString();
-                                bI = true;
+                                found = true;
                                 break;
                             }
                         }
@@ -1020,7 +1020,7 @@ namespace 窗体效果
                 }
 
                 //计算起点
-                Double tempTan = Math.Acos(sChordLength / 2 / r);
+                Double chordEndAngle = Math.Acos(sChordLength / 2 / r);
                 // The chord lies sqrt(r² − (c/2)²) from the centre, which is r·sin(acos(c/2r));
                 // for angles up to 180° startY is r minus that, otherwise r plus it, and either
                 // way the circle's top ends at canvas y = 0. Chord 8, radius 5: 5 − 3 = 2 m, or
@@ -1028,11 +1028,11 @@ namespace 窗体效果
                 if ((sAngle % 360) > 180)
                 {
                     //双影帘顶部起始坐标加上上顶点坐标
-                    startY = (r + Math.Sin(tempTan) * r) * scale;
+                    startY = (r + Math.Sin(chordEndAngle) * r) * scale;
                 }
                 else
                 {
-                    startY = (r - Math.Sin(tempTan) * r) * scale;
+                    startY = (r - Math.Sin(chordEndAngle) * r) * scale;
                 }
 
                 //显示起点终点
@@ -1227,8 +1227,8 @@ namespace 窗体效果
                     //创建画线数组
                     // 绘图区
                     Double[] sx = new Double[(int)pNum];
-                    // Per projector, sx and ey hold the canvas start point of its screen part, and
-                    // ex and sy its end point.
+                    // Per projector, sx and sy hold the canvas start point of its screen part, and
+                    // ex and ey its end point.
                     Double[] sy = new Double[(int)pNum];
                     Double[] ex = new Double[(int)pNum];
                     Double[] ey = new Double[(int)pNum];
@@ -1285,29 +1285,29 @@ namespace 窗体效果
                         // view's lines end.
                         cadYpi[i] = pyiCAD;
 
-                        // angle_2 is the arc length from S to the start of part i, and angle_3
-                        // half the angle that arc subtends; i = 1 on the 9.273 m screen with three
-                        // projectors gives 2.940 m and 16.85°.
-                        Double angle_2 = i * pSingleWidth * (1 - intersectSize / pScreenWidth);
-                        Double angle_3 = angle_2 / 2 / sWidth * sAngle;
+                        // startArcLength is the arc length from S to the start of part i, and
+                        // startHalfAngle half the angle that arc subtends; i = 1 on the 9.273 m screen
+                        // with three projectors gives 2.940 m and 16.85°.
+                        Double startArcLength = i * pSingleWidth * (1 - intersectSize / pScreenWidth);
+                        Double startHalfAngle = startArcLength / 2 / sWidth * sAngle;
 
                         // A chord from S to a point whose half-angle is φ has length 2r·sin φ and
-                        // leaves the screen's chord at θ/2 − φ, which splits it into x (test1) and
-                        // upward y (test2): 2.336 m and 1.715 m in the example, and i = 0 gives S
-                        // itself.
-                        Double test1 = Math.Cos((sAngle / 2 - angle_3) / 180 * Math.PI) * 2 * Math.Sin(angle_3 / 180 * Math.PI) * r;
-                        Double test2 = Math.Sin((sAngle / 2 - angle_3) / 180 * Math.PI) * 2 * Math.Sin(angle_3 / 180 * Math.PI) * r;
+                        // leaves the screen's chord at θ/2 − φ, which splits it into x (startOffsetX)
+                        // and upward y (startOffsetY): 2.336 m and 1.715 m in the example, and i = 0
+                        // gives S itself.
+                        Double startOffsetX = Math.Cos((sAngle / 2 - startHalfAngle) / 180 * Math.PI) * 2 * Math.Sin(startHalfAngle / 180 * Math.PI) * r;
+                        Double startOffsetY = Math.Sin((sAngle / 2 - startHalfAngle) / 180 * Math.PI) * 2 * Math.Sin(startHalfAngle / 180 * Math.PI) * r;
 
                         //CAD内部强行修正 画第一条边CAD
-                        sx[i] = startX + test1 * scale;
-                        // Canvas y goes up by subtracting; the CAD copy stores −test2, and
+                        sx[i] = startX + startOffsetX * scale;
+                        // Canvas y goes up by subtracting; the CAD copy stores −startOffsetY, and
                         // DrawingLine's negation turns it positive again.
-                        ey[i] = startY - test2 * scale;
+                        sy[i] = startY - startOffsetY * scale;
 
 
 
-                        cadStartX[i] = test1;
-                        cadStartY[i] = -test2;
+                        cadStartX[i] = startOffsetX;
+                        cadStartY[i] = -startOffsetY;
 
                         //画出卡片机到屏幕的线
                         if (showInstallInfoCheckBox.IsChecked == true)
@@ -1326,30 +1326,31 @@ namespace 窗体效果
                         else
                         {
                             //画出投影范围
-                            DrawingLine(new Point(px[i], py[i]), new Point(sx[i], ey[i]), new Point(cadXp[i], cadYp[i]), new Point(cadStartX[i], cadStartY[i]), scb[i], false);
+                            DrawingLine(new Point(px[i], py[i]), new Point(sx[i], sy[i]), new Point(cadXp[i], cadYp[i]), new Point(cadStartX[i], cadStartY[i]), scb[i], false);
                         }
 
 
                         //画出终点
-                        Double angle_4 = pSingleWidth * (i + 1) - intersectSize / pScreenWidth * pSingleWidth * i;
-                        // angle_4 is the arc length to the end of part i (its start plus one
-                        // share) and angle_5 half its angle; i = 0 with one projector covers the
-                        // whole arc, giving test3 = chord and test4 = 0, which is point E.
-                        Double angle_5 = angle_4 / 2 / sWidth * sAngle;
+                        Double endArcLength = pSingleWidth * (i + 1) - intersectSize / pScreenWidth * pSingleWidth * i;
+                        // endArcLength is the arc length to the end of part i (its start plus one
+                        // share) and endHalfAngle half its angle; i = 0 with one projector covers
+                        // the whole arc, giving endOffsetX = chord and endOffsetY = 0, which is
+                        // point E.
+                        Double endHalfAngle = endArcLength / 2 / sWidth * sAngle;
 
-                        Double test3 = Math.Cos((sAngle / 2 - angle_5) / 180 * Math.PI) * 2 * Math.Sin(angle_5 / 180 * Math.PI) * r;
-                        Double test4 = Math.Sin((sAngle / 2 - angle_5) / 180 * Math.PI) * 2 * Math.Sin(angle_5 / 180 * Math.PI) * r;
+                        Double endOffsetX = Math.Cos((sAngle / 2 - endHalfAngle) / 180 * Math.PI) * 2 * Math.Sin(endHalfAngle / 180 * Math.PI) * r;
+                        Double endOffsetY = Math.Sin((sAngle / 2 - endHalfAngle) / 180 * Math.PI) * 2 * Math.Sin(endHalfAngle / 180 * Math.PI) * r;
 
-                        ex[i] = startX + test3 * scale;
-                        sy[i] = startY - test4 * scale;
-                        cadEndX[i] = test3;
-                        cadEndY[i] = -test4;
+                        ex[i] = startX + endOffsetX * scale;
+                        ey[i] = startY - endOffsetY * scale;
+                        cadEndX[i] = endOffsetX;
+                        cadEndY[i] = -endOffsetY;
 
                         // In the normal view the second cone edge goes to the part's end; the
                         // install view drew its lines above.
                         if (showInstallInfoCheckBox.IsChecked == false)
                         {
-                            DrawingLine(new Point(px[i], py[i]), new Point(ex[i], sy[i]), new Point(cadXp[i], cadYp[i]), new Point(cadEndX[i], cadEndY[i]), scb[i], false);
+                            DrawingLine(new Point(px[i], py[i]), new Point(ex[i], ey[i]), new Point(cadXp[i], cadYp[i]), new Point(cadEndX[i], cadEndY[i]), scb[i], false);
                         }
 
                         //标记投影机
@@ -1363,36 +1364,36 @@ namespace 窗体效果
                             // chord along from the part's start.
                             if (showInstallInfoCheckBox.IsChecked == false)
                             {
-                                DrawingLine(new Point(sx[i], ey[i]), new Point(ex[i], sy[i]), new Point(cadStartX[i], cadStartY[i]), new Point(cadEndX[i], cadEndY[i]), Brushes.Green, false);
+                                DrawingLine(new Point(sx[i], sy[i]), new Point(ex[i], ey[i]), new Point(cadStartX[i], cadStartY[i]), new Point(cadEndX[i], cadEndY[i]), Brushes.Green, false);
                                 //计算投影机到屏幕中心的角度
                                 //计算Sin值,求画出标记线的点
-                                Double testAngle = sAngle / 2 - (((pScreenWidth - intersectSize) / pScreenWidth * pSingleWidth / sWidth * sAngle) * i) - pSingleWidth / sWidth * sAngle / 2;
-                                // testAngle is the same direction angle used for the projector
+                                Double partAngle = sAngle / 2 - (((pScreenWidth - intersectSize) / pScreenWidth * pSingleWidth / sWidth * sAngle) * i) - pSingleWidth / sWidth * sAngle / 2;
+                                // partAngle is the same direction angle used for the projector
                                 // point; the part's start is moved by half of pSingleChordLength
                                 // at that angle, in canvas pixels here and in metres for the CAD
                                 // copy below.
-                                Double testX = sx[i] + Math.Cos(testAngle / 180 * Math.PI) * pSingleChordLength / 2 * scale;
-                                Double testY = ey[i] + Math.Sin(Math.Abs(testAngle / 180 * Math.PI)) * pSingleChordLength / 2 * scale;
+                                Double markX = sx[i] + Math.Cos(partAngle / 180 * Math.PI) * pSingleChordLength / 2 * scale;
+                                Double markY = sy[i] + Math.Sin(Math.Abs(partAngle / 180 * Math.PI)) * pSingleChordLength / 2 * scale;
                                 //CAD画图部分x值
-                                Double CcadTestX = cadStartX[i] + Math.Cos(testAngle / 180 * Math.PI) * (pSingleChordLength / 2);
+                                Double cadMarkX = cadStartX[i] + Math.Cos(partAngle / 180 * Math.PI) * (pSingleChordLength / 2);
                                 //CAD画图部分y值
-                                Double CcadTestY = cadStartY[i] + Math.Sin(Math.Abs(testAngle / 180 * Math.PI)) * (pSingleChordLength / 2);
+                                Double cadMarkY = cadStartY[i] + Math.Sin(Math.Abs(partAngle / 180 * Math.PI)) * (pSingleChordLength / 2);
                                 //标记线
-                                MarkDrawingLine(new Point(testX, testY), new Point(px[i], py[i]), new Point(CcadTestX, CcadTestY), new Point(cadXp[i], cadYp[i]), Brushes.Green);
+                                MarkDrawingLine(new Point(markX, markY), new Point(px[i], py[i]), new Point(cadMarkX, cadMarkY), new Point(cadXp[i], cadYp[i]), Brushes.Green);
                                 //高度显示,先求出圆心
-                                Double testOx = x0 - Math.Sin(testAngle / 180 * Math.PI) * (Math.Sqrt(Math.Pow(r, 2) - Math.Pow(pSingleChordLength / 2, 2)) - pToScreenLength * 1 / 3) * scale;
-                                Double testOy = y0 - Math.Cos(testAngle / 180 * Math.PI) * (Math.Sqrt(Math.Pow(r, 2) - Math.Pow(pSingleChordLength / 2, 2)) - pToScreenLength * 1 / 3) * scale;
+                                Double oneThirdX = x0 - Math.Sin(partAngle / 180 * Math.PI) * (Math.Sqrt(Math.Pow(r, 2) - Math.Pow(pSingleChordLength / 2, 2)) - pToScreenLength * 1 / 3) * scale;
+                                Double oneThirdY = y0 - Math.Cos(partAngle / 180 * Math.PI) * (Math.Sqrt(Math.Pow(r, 2) - Math.Pow(pSingleChordLength / 2, 2)) - pToScreenLength * 1 / 3) * scale;
 
-                                Double testOx1 = x0 - Math.Sin(testAngle / 180 * Math.PI) * (Math.Sqrt(Math.Pow(r, 2) - Math.Pow(pSingleChordLength / 2, 2)) - pToScreenLength * 2 / 3) * scale;
-                                Double testOy1 = y0 - Math.Cos(testAngle / 180 * Math.PI) * (Math.Sqrt(Math.Pow(r, 2) - Math.Pow(pSingleChordLength / 2, 2)) - pToScreenLength * 2 / 3) * scale;
+                                Double twoThirdsX = x0 - Math.Sin(partAngle / 180 * Math.PI) * (Math.Sqrt(Math.Pow(r, 2) - Math.Pow(pSingleChordLength / 2, 2)) - pToScreenLength * 2 / 3) * scale;
+                                Double twoThirdsY = y0 - Math.Cos(partAngle / 180 * Math.PI) * (Math.Sqrt(Math.Pow(r, 2) - Math.Pow(pSingleChordLength / 2, 2)) - pToScreenLength * 2 / 3) * scale;
 
-                                Label lbtest = new Label();
-                                lbtest.Content = pToScreenLength * 1000;
-                                lbtest.Foreground = new SolidColorBrush(Colors.Green);
-                                lbtest.Margin = new Thickness(testOx1 - 20, testOy1, testOx, testOy);
+                                Label heightLabel = new Label();
+                                heightLabel.Content = pToScreenLength * 1000;
+                                heightLabel.Foreground = new SolidColorBrush(Colors.Green);
+                                heightLabel.Margin = new Thickness(twoThirdsX - 20, twoThirdsY, oneThirdX, oneThirdY);
                                 RotateTransform rt = new RotateTransform();
-                                rt.Angle = -90 - testAngle;
-                                lbtest.RenderTransform = rt;
+                                rt.Angle = -90 - partAngle;
+                                heightLabel.RenderTransform = rt;
                             }
                         }
 
